@@ -336,6 +336,7 @@ namespace DortaRio.OfficeHelper
 					newButton.Style = Office.MsoButtonStyle.msoButtonIcon;
 				}
 				newButton.TooltipText = tooltip;
+				newButton.Tag = buttonName;
 				newButton.Visible = true;
 			}
 			catch(Exception e)

@@ -89,7 +89,7 @@ namespace DortaRio.Security
 
     public bool Expired
     {
-      get{ return TrialExpiration > DateTime.Now; }
+      get{ return TrialExpiration < DateTime.Now; }
     }
 
     /// <summary>

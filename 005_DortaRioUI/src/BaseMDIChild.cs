@@ -349,7 +349,7 @@ namespace DortaRio.UI
 		/// <returns></returns>
 		protected DialogResult ShowQuestion(string message, MessageBoxDefaultButton selected)
 		{
-			return MessageBox.Show(message, this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+			return MessageBox.Show(message, this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, selected);
 		}
 
 		/// <summary>
