@@ -30,6 +30,37 @@ namespace DortaRio.Tests
 			Assert.Equal(secret, Encryptor.Encrypt("0123456789abcdefXYZ", "fedcba9876543210-more", "some text"));
 			Assert.Throws<SecurityException>(() => Encryptor.Encrypt("iv", "some text"));
 			Assert.Throws<SecurityException>(() => Encryptor.Decrypt("iv", secret));
+
+			string configuration = DiagnosticsTests.NewFolder() + "app.config";
+			File.WriteAllText(configuration, "<configuration><appSettings><add key='security.encryption.privatekey' value='0123456789abcdef'/></appSettings></configuration>");
+			Assert.Equal("some text", RunInDomain(null, configuration, DecryptWithConfiguredKey));
+		}
+
+		private static void DecryptWithConfiguredKey()
+		{
+			string secret = Encryptor.Encrypt("fedcba9876543210", "some text");
+			AppDomain.CurrentDomain.SetData("result", Encryptor.Decrypt("0123456789abcdef", "fedcba9876543210", secret));
+		}
+
+		/// <summary>
+		/// Runs the callback in a new application domain with the evidence and configuration file
+		/// given; gives back what it stored as "result".
+		/// </summary>
+		private static object RunInDomain(Evidence evidence, string configurationFile, CrossAppDomainDelegate callback)
+		{
+			AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+			if (configurationFile != null)
+				setup.ConfigurationFile = configurationFile;
+			AppDomain domain = AppDomain.CreateDomain("Test", evidence, setup);
+			try
+			{
+				domain.DoCallBack(callback);
+				return domain.GetData("result");
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+			}
 		}
 
 		private static Registration NewRegistration()
@@ -136,22 +167,14 @@ namespace DortaRio.Tests
 			Assert.Equal("MyComputer", evidence.Zone);
 			Assert.StartsWith("file://", evidence.Url);
 
-			AppDomain domain = AppDomain.CreateDomain("Plain", new Evidence(new EvidenceBase[] { new Zone(SecurityZone.Internet), new Url("http://localhost/app") }, null), AppDomain.CurrentDomain.SetupInformation);
-			try
-			{
-				domain.DoCallBack(ReadEvidence);
-				Assert.Equal("Internet|http://localhost/app||0.0.0.0", domain.GetData("evidence"));
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
-			}
+			Evidence plain = new Evidence(new EvidenceBase[] { new Zone(SecurityZone.Internet), new Url("http://localhost/app") }, null);
+			Assert.Equal("Internet|http://localhost/app||0.0.0.0", RunInDomain(plain, null, ReadEvidence));
 		}
 
 		private static void ReadEvidence()
 		{
 			ApplicationEvidence evidence = new ApplicationEvidence();
-			AppDomain.CurrentDomain.SetData("evidence", string.Join("|", evidence.Zone, evidence.Url, evidence.AppName, evidence.AppVersion));
+			AppDomain.CurrentDomain.SetData("result", string.Join("|", evidence.Zone, evidence.Url, evidence.AppName, evidence.AppVersion));
 		}
 
 		[Fact]
