@@ -31,11 +31,11 @@ namespace DortaRio.Tests
 			MenuItem mapped = file.MenuItems.Add("&Open");
 			PlugInMenuItem plugIn = new PlugInMenuItem(typeof(UITests));
 			plugIn.Text = "Plug-in";
-			plugIn.DisplayIcon = new Icon(typeof(UITests), "Blank.ico");
+			plugIn.DisplayIcon = new Icon(typeof(Example.ShellForm), "Blank.ico");
 			file.MenuItems.Add(plugIn);
 			MenuItem separator = file.MenuItems.Add("-");
 			MenuItem plain = file.MenuItems.Add("Plain");
-			GraphicalMenuManager manager = new GraphicalMenuManager(typeof(UITests), menu);
+			GraphicalMenuManager manager = new GraphicalMenuManager(typeof(Example.ShellForm), menu);
 			manager.AddMenuIconMapping("&Open", "Blank.ico");
 			manager.ConfigureMenuForCustomDrawing();
 
