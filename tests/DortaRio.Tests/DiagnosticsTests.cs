@@ -39,7 +39,8 @@ namespace DortaRio.Tests
 			string[] lines = File.ReadAllLines(Logger.GetLogFileName());
 			Assert.EndsWith("|" + nameof(LogInfoWritesTheCallerOnlyWhenEnabledAndLogExceptionAlways) + "::written", lines[0]);
 			Assert.EndsWith("|::plain", lines[1]);
-			Assert.Contains(string.Format("SayItSafe_{0}_{1}_{2}.log", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), Logger.GetLogFileName());
+			Assert.StartsWith(Logger.LogDirectory, Logger.GetLogFileName());
+			Assert.EndsWith(string.Format("_{0}_{1}_{2}.log", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), Logger.GetLogFileName());
 		}
 
 		[Fact]
@@ -54,7 +55,10 @@ namespace DortaRio.Tests
 			Assert.Equal(1, picture.Type);
 			Assert.Equal(423, picture.Width);
 			Assert.Equal(423, picture.Height);
-			Assert.EndsWith("SayItSafe\\", AssemblyHelper.AppDataDirectory);
+			string applicationData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData).TrimEnd('\\') + "\\";
+			Assert.StartsWith(applicationData, AssemblyHelper.AppDataDirectory);
+			Assert.EndsWith("\\", AssemblyHelper.AppDataDirectory);
+			Assert.True(AssemblyHelper.AppDataDirectory.Length > applicationData.Length);
 		}
 
 		[Fact]

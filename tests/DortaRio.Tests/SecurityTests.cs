@@ -180,10 +180,10 @@ namespace DortaRio.Tests
 		[Fact]
 		public void UserSettingsAreKept()
 		{
-			string name = "DortaRioTests." + Guid.NewGuid().ToString("N");
-			Assert.Equal(string.Empty, UserSettings.GetUserSettings().ReadSetting(name));
-			UserSettings.GetUserSettings().WriteSetting(name, "kept");
-			Assert.Equal("kept", UserSettings.GetUserSettings().ReadSetting(name));
+			Assert.Equal(string.Empty, UserSettings.GetUserSettings().ReadSetting("DortaRioTests.NeverWritten"));
+			string value = Guid.NewGuid().ToString("N");
+			UserSettings.GetUserSettings().WriteSetting("DortaRioTests.Kept", value);
+			Assert.Equal(value, UserSettings.GetUserSettings().ReadSetting("DortaRioTests.Kept"));
 		}
 	}
 }
