@@ -77,6 +77,8 @@ namespace DortaRio.UI.Graphics
 					}
 					EvDrawItems.Graphics.DrawRectangle(p, 1, EvDrawItems.Bounds.Top, 20, 20);
 					EvDrawItems.Graphics.DrawRectangle(p, 3, EvDrawItems.Bounds.Top + 2, 16, 16);
+					p.Dispose();
+					p = null;
 				}
 			} else if (Mi.Checked) {
 				var rCheck = new Rectangle();
@@ -98,6 +100,8 @@ namespace DortaRio.UI.Graphics
 					p = new Pen(Color.DarkGray);
 				}
 				EvDrawItems.Graphics.DrawRectangle(p, rCheck.X, rCheck.Y, rCheck.Width, rCheck.Height);
+				p.Dispose();
+				p = null;
 				rCheck = new Rectangle();
 				if (Mi.Enabled) {
 					Point[] CheckMarkShapeShadow = {
@@ -105,7 +109,7 @@ namespace DortaRio.UI.Graphics
 						new Point(8, EvDrawItems.Bounds.Top + 13),
 						new Point(5, EvDrawItems.Bounds.Top + 10)
 					};
-					EvDrawItems.Graphics.DrawLines(new Pen(Color.Black), CheckMarkShapeShadow);
+					EvDrawItems.Graphics.DrawLines(Pens.Black, CheckMarkShapeShadow);
 					// The same stroke is drawn again one pixel lower so the check mark looks
 					// thicker.
 					CheckMarkShapeShadow = new Point[] {
@@ -113,14 +117,14 @@ namespace DortaRio.UI.Graphics
 						new Point(8, EvDrawItems.Bounds.Top + 14),
 						new Point(5, EvDrawItems.Bounds.Top + 11)
 					};
-					EvDrawItems.Graphics.DrawLines(new Pen(Color.Black), CheckMarkShapeShadow);
+					EvDrawItems.Graphics.DrawLines(Pens.Black, CheckMarkShapeShadow);
 				} else {
 					Point[] CheckMarkShape = {
 						new Point(14, EvDrawItems.Bounds.Top + 7),
 						new Point(8, EvDrawItems.Bounds.Top + 13),
 						new Point(5, EvDrawItems.Bounds.Top + 10)
 					};
-					EvDrawItems.Graphics.DrawLines(new Pen(Color.Gray), CheckMarkShape);
+					EvDrawItems.Graphics.DrawLines(Pens.Gray, CheckMarkShape);
 				}
 			}
 			if (!(Mi.Text == "-")) {
