@@ -84,6 +84,7 @@ namespace DortaRio.Diagnostics
             // Reads the whole resource as text with StreamReader's default encoding detection.
             StreamReader reader = new StreamReader(CurrentAssembly.GetManifestResourceStream(resourceName));
             string retVal = reader.ReadToEnd();
+            reader.Close();
             return retVal;
         }
         #endregion
