@@ -121,7 +121,7 @@ namespace DortaRio.OfficeHelper
 			}
 			finally
 			{
-				Marshal.ReleaseComObject(oRecips);
+				if (oRecips != null) { Marshal.ReleaseComObject(oRecips); }
 			}
 		}
 		#endregion
@@ -260,9 +260,10 @@ namespace DortaRio.OfficeHelper
 
 		internal void DeleteCommandBarPopup(string name, Office.CommandBar bar)
 		{
-			foreach (Microsoft.Office.Core.CommandBarPopup o in bar.Controls)
+			foreach (object control in bar.Controls)
 			{
-				if (o.Caption == name)
+				Office.CommandBarPopup o = control as Office.CommandBarPopup;
+				if (o != null && o.Caption == name)
 				{
 					o.Delete(Type.Missing);
 				}

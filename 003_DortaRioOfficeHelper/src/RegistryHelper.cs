@@ -53,8 +53,8 @@ namespace DortaRio.OfficeHelper
                                     }
                                 }
                                 if (userBase != null) { userBase.Close();}
-                                if (subKey != null) { subKey.Close(); }
                             }
+                            if (subKey != null) { subKey.Close(); }
                         }
                     }
                     key01.Close();

@@ -78,6 +78,11 @@ namespace DortaRio.Tests
 			Assert.Same(inspectorBar, helper.CreateCommandBar("Tools", MsoBarPosition.msoBarTop, inspector));
 			Assert.NotSame(bar, inspectorBar);
 			Assert.Single(outlook.ActiveExplorer().CommandBars);
+
+			CommandBarControl button = bar.Controls.Add(MsoControlType.msoControlButton, 1, System.Type.Missing, System.Type.Missing, false);
+			bar.Controls.Add(MsoControlType.msoControlPopup, 1, System.Type.Missing, System.Type.Missing, true).Caption = "Menu";
+			typeof(OutlookHelper).GetMethod("DeleteCommandBarPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(helper, new object[] { "Menu", bar });
+			Assert.Same(button, Assert.Single(bar.Controls));
 		}
 
 		[Fact]
