@@ -29,12 +29,17 @@ namespace AxSHDocVw
             get { return _Document == null ? null : new mshtml.DocumentProxy(_Document).GetTransparentProxy(); }
         }
 
+        public event DWebBrowserEvents2_DocumentCompleteEventHandler DocumentComplete;
+
         /// <summary>
-        /// Loads the file that <paramref name="URL"/> names into a new document at once.
+        /// Loads the file that <paramref name="URL"/> names into a new document at once, then
+        /// raises DocumentComplete.
         /// </summary>
         public void Navigate2(ref object URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers)
         {
             _Document = new mshtml.HTMLDocumentClass(File.ReadAllText((string)URL));
+            if (DocumentComplete != null)
+                DocumentComplete(this, new DWebBrowserEvents2_DocumentCompleteEvent());
         }
 
         public void BeginInit()
@@ -43,6 +48,11 @@ namespace AxSHDocVw
         public void EndInit()
         { }
     }
+
+    public delegate void DWebBrowserEvents2_DocumentCompleteEventHandler(object sender, DWebBrowserEvents2_DocumentCompleteEvent e);
+
+    public class DWebBrowserEvents2_DocumentCompleteEvent
+    { }
 }
 
 namespace mshtml

@@ -187,9 +187,10 @@ namespace DortaRio.UI
 		/// Fire this event to call sub.EventHandler(this, e) with
 		/// parameters pre-populated for the class.
 		/// </summary>
-		/// <param name="newState"></param>
+		/// <param name="newState">The state that becomes <see cref="CurrentState"/> and is published.</param>
 		protected void PublishStateChange(ClientState newState)
 		{
+			this._CurrentState = newState;
 			if (null != this._ClientStateChanged)
 			{
 				// Subscribers are called one at a time, in subscription order, through reflection.

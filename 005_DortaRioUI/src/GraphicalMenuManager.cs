@@ -107,6 +107,8 @@ namespace DortaRio.UI
 				// Icons are scaled to 16 by 16 pixels to be drawn beside the entry text.
 				sized = new System.Drawing.Icon(original, 16, 16);
 				IconMenu.DrawItems(e, item, sized);
+				// The plug-in's own icon stays; only the scaled copy made here is released.
+				sized.Dispose();
 				return;
 			}
 
@@ -123,6 +125,8 @@ namespace DortaRio.UI
 
 			sized = new System.Drawing.Icon(original, 16, 16);
 			IconMenu.DrawItems(e, item, sized);
+			sized.Dispose();
+			original.Dispose();
 		}
 
 		public Type ResourceType

@@ -122,6 +122,7 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 		this.axMain.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axMain.OcxState")));
 		this.axMain.Size = new System.Drawing.Size(476, 151);
 		this.axMain.TabIndex = 0;
+		this.axMain.DocumentComplete += new AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEventHandler(this.axMain_DocumentComplete);
 		// 
 		// pnlMain
 		// 
@@ -398,8 +399,8 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 		mshtml.HTMLDocumentClass doc = (mshtml.HTMLDocumentClass)this.axMain.Document;
 		object arg = null;
 		string command = e.Button.Tag.ToString();
-		// A button with an empty Tag runs nothing.
-		if(command.Length > 0)
+		// A button with an empty Tag, or any button before a page is loaded, runs nothing.
+		if(command.Length > 0 && null != doc)
 		{
 			if(command.ToLower() == "font")
 			{
@@ -449,8 +450,8 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 					else if(!fntMain.Font.Underline && italic.ToString().ToLower() == "true")
 						doc.execCommand("Underline", false, false);
 
-					// The color is passed by its Color.Name.
-					doc.execCommand("ForeColor", false, fntMain.Color.Name);
+					// The color is passed as HTML reads it, by name or as #RRGGBB.
+					doc.execCommand("ForeColor", false, ColorTranslator.ToHtml(fntMain.Color));
 					
 				}
 			}
@@ -497,8 +498,9 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 		get
 		{
 			mshtml.HTMLDocumentClass doc = (mshtml.HTMLDocumentClass)this.axMain.Document;
-			// Returns the markup inside the html element, not the element's own tag.
-			return doc.documentElement.innerHTML;
+			// Returns the markup inside the html element, not the element's own tag; empty before a
+			// page is loaded.
+			return null == doc ? string.Empty : doc.documentElement.innerHTML;
 		}
 		set
 		{
@@ -547,11 +549,9 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 						MessageBox.Show(ee.Message);
 					}
 				}
+				// Navigation is asynchronous: design mode is set on the new page in
+				// axMain_DocumentComplete.
 				this.axMain.Navigate2 (ref filename, ref flags, ref flags1, ref flags1, ref flags1);
-
-				doc = (mshtml.HTMLDocumentClass)this.axMain.Document;
-				// Design mode makes the loaded page editable, which the toolbar commands need.
-				doc.designMode="On";
 			}
 			catch(Exception ee)
 			{
@@ -560,6 +560,12 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 				MessageBox.Show(ee.Message);
 			}
 		}
+	}
+	private void axMain_DocumentComplete(object sender, AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEvent e)
+	{
+		mshtml.HTMLDocumentClass doc = (mshtml.HTMLDocumentClass)this.axMain.Document;
+		// Design mode makes the loaded page editable, which the toolbar commands need.
+		doc.designMode="On";
 	}
 }
 }

@@ -35,7 +35,7 @@ namespace DortaRio.UI
         /// Marshaled as an inline buffer of 100 characters, which sets the struct's native size.
         /// </summary>
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 100)]
-        public char rgwz;
+        public string rgwz;
     }
 
 

@@ -32,11 +32,14 @@ namespace DortaRio.UI
             // The full type name is the key prefix, so renaming or moving the form class orphans
             // its saved values.
             string formName = formToStore.GetType().FullName;
+            // A minimized form's bounds are those of its icon, off screen, so its normal bounds are
+            // written instead.
+            System.Drawing.Rectangle bounds = formToStore.WindowState == FormWindowState.Minimized ? formToStore.RestoreBounds : formToStore.Bounds;
 
-            settings.WriteSetting(formName + "_StartPosition_Top", formToStore.Top.ToString());
-            settings.WriteSetting(formName + "_StartPosition_Left", formToStore.Left.ToString());
-            settings.WriteSetting(formName + "_StartPosition_Height", formToStore.Height.ToString());
-            settings.WriteSetting(formName + "_StartPosition_Width", formToStore.Width.ToString());
+            settings.WriteSetting(formName + "_StartPosition_Top", bounds.Top.ToString());
+            settings.WriteSetting(formName + "_StartPosition_Left", bounds.Left.ToString());
+            settings.WriteSetting(formName + "_StartPosition_Height", bounds.Height.ToString());
+            settings.WriteSetting(formName + "_StartPosition_Width", bounds.Width.ToString());
             // Bounds are written even when maximized, so they hold the maximized size rather than
             // the normal one.
             settings.WriteSetting(formName + "_StartPosition_Maximized", formToStore.WindowState == FormWindowState.Maximized ? "true" : "false");

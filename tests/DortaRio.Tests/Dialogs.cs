@@ -8,7 +8,8 @@ using Xunit;
 namespace DortaRio.Tests
 {
 	/// <summary>
-	/// Answers the message boxes that an action opens, so that no test waits on a dialog.
+	/// Answers the message boxes and common dialogs that an action opens, so that no test waits
+	/// on a dialog.
 	/// </summary>
 	internal static class Dialogs
 	{
@@ -33,7 +34,7 @@ namespace DortaRio.Tests
 		{
 			foreach (Form form in Application.OpenForms)
 			{
-				if (form.GetType().Name != "MessageBoxForm")
+				if (form.GetType().Name != "MessageBoxForm" && form.GetType().Name != "DialogForm")
 					continue;
 				titles.Add(form.Text);
 				Control pressed = form.ActiveControl;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DortaRio.Security;
 using DortaRio.UI;
@@ -103,7 +104,7 @@ namespace DortaRio.Tests
 
 		private class Child : BaseMDIChild
 		{
-			internal void Publish(ClientState state) { CurrentState = state; PublishStateChange(state); }
+			internal void Publish(ClientState state) { PublishStateChange(state); }
 			internal bool Dirty { set { IsDirty = value; } }
 			internal DialogResult Ask(MessageBoxDefaultButton selected) { return ShowQuestion("?", selected); }
 		}
@@ -133,6 +134,7 @@ namespace DortaRio.Tests
 				second.ClientStateChanged += (sender, e) => heard.Add("b:" + e.CurrentState);
 				second.Publish(ClientState.CanSave);
 				Assert.Equal(new[] { "a:CanSave", "b:CanSave" }, heard);
+				Assert.Equal(ClientState.CanSave, second.CurrentState);
 			}
 		}
 
@@ -221,25 +223,34 @@ namespace DortaRio.Tests
 				HtmlEditor editor = new HtmlEditor();
 				form.Controls.Add(editor);
 				form.Show();
+				TabControl tabs = Field<TabControl>(editor, "tcMain");
+				TextBox text = Field<TextBox>(editor, "txtSource");
+				ToolBar toolBar = Field<ToolBar>(editor, "tbMain");
+				Call(toolBar, typeof(ToolBar), "OnButtonClick", new ToolBarButtonClickEventArgs(toolBar.Buttons[0]));
+				tabs.SelectedIndex = 1;
+				Assert.Equal("", text.Text);
 				Assert.Empty(Dialogs.Answer("OK", delegate
 				{
+					tabs.SelectedIndex = 0;
 					editor.Source = "<b>one</b>";
 					editor.Source = "<i>two</i>";
 					editor.AppendText(" three");
 				}));
 				Assert.Equal("<i>two</i> three", editor.Source);
 
-				TabControl tabs = Field<TabControl>(editor, "tcMain");
-				TextBox text = Field<TextBox>(editor, "txtSource");
 				tabs.SelectedIndex = 1;
 				Assert.Equal("<i>two</i> three", text.Text);
 				text.Text = "<p>four</p>";
 				Assert.Empty(Dialogs.Answer("OK", () => tabs.SelectedIndex = 0));
 				Assert.Equal("<p>four</p>", editor.Source);
 
-				ToolBar toolBar = Field<ToolBar>(editor, "tbMain");
 				Call(toolBar, typeof(ToolBar), "OnButtonClick", new ToolBarButtonClickEventArgs(toolBar.Buttons[0]));
-				Assert.Equal(true, ((mshtml.HTMLDocumentClass)Field<AxSHDocVw.AxWebBrowser>(editor, "axMain").Document).queryCommandValue("Bold"));
+				mshtml.HTMLDocumentClass doc = (mshtml.HTMLDocumentClass)Field<AxSHDocVw.AxWebBrowser>(editor, "axMain").Document;
+				Assert.Equal(new object[] { true, "On" }, new[] { doc.queryCommandValue("Bold"), doc.designMode });
+				Field<FontDialog>(editor, "fntMain").Color = Color.FromArgb(0x12, 0x34, 0x56);
+				Assert.Equal(new[] { "Font" }, Dialogs.Answer("OK", () => Call(toolBar, typeof(ToolBar), "OnButtonClick", new ToolBarButtonClickEventArgs(Field<ToolBarButton>(editor, "tbbFont")))));
+				Assert.Equal("#123456", doc.queryCommandValue("ForeColor"));
+				Assert.Equal(212, Marshal.SizeOf(typeof(HtmlEditor).Assembly.GetType("DortaRio.UI.OLECMDTEXT")));
 
 				editor.AllowHtmlEdit = false;
 				Assert.False(text.Enabled);
