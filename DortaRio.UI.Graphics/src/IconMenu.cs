@@ -32,7 +32,7 @@ namespace DortaRio.UI.Graphics
 			sf = null;
 		}
 
-		public static void DrawItems(DrawItemEventArgs EvDrawItems, MenuItem Mi, Icon m_Icon)
+		public static void DrawItems(DrawItemEventArgs EvDrawItems, MenuItem Mi, Icon icon)
 		{
 			Brush brush;
 			var rect = EvDrawItems.Bounds;
@@ -65,11 +65,11 @@ namespace DortaRio.UI.Graphics
 				EvDrawItems.Graphics.FillRectangle(brush, rLeft);
 				brush = null;
 			}
-			if (!(m_Icon == null)) {
+			if (!(icon == null)) {
 				if (!Mi.Checked) {
-					EvDrawItems.Graphics.DrawIcon(m_Icon, EvDrawItems.Bounds.Left + 3, EvDrawItems.Bounds.Top + 3);
+					EvDrawItems.Graphics.DrawIcon(icon, EvDrawItems.Bounds.Left + 3, EvDrawItems.Bounds.Top + 3);
 				} else {
-					EvDrawItems.Graphics.DrawIcon(m_Icon, EvDrawItems.Bounds.Left + 3, EvDrawItems.Bounds.Top + 3);
+					EvDrawItems.Graphics.DrawIcon(icon, EvDrawItems.Bounds.Left + 3, EvDrawItems.Bounds.Top + 3);
 					if (!Mi.Enabled) {
 						p = new Pen(Color.DarkGray);
 					} else {
@@ -162,10 +162,9 @@ namespace DortaRio.UI.Graphics
 			string strRes = Mi.Text;
 			// The shortcut is appended only when it is both set and meant to be shown.
 			if (Mi.ShowShortcut & !(Mi.Shortcut == System.Windows.Forms.Shortcut.None)) {
-				System.Windows.Forms.Keys keys1 = (System.Windows.Forms.Keys)Mi.Shortcut;
-				// Char 9 is the tab that the tab stop aligns; the Keys converter turns the
-				// shortcut into display text.
-				strRes += Convert.ToChar(9) + ((System.ComponentModel.TypeConverter)System.ComponentModel.TypeDescriptor.GetConverter(typeof(System.Windows.Forms.Keys))).ConvertToString(keys1);
+				// The tab is what the tab stop aligns; the Keys converter turns the shortcut into
+				// display text.
+				strRes += ControlChars.Tab + System.ComponentModel.TypeDescriptor.GetConverter(typeof(System.Windows.Forms.Keys)).ConvertToString((System.Windows.Forms.Keys)Mi.Shortcut);
 			}
 			return strRes;
 		}
