@@ -82,10 +82,10 @@ namespace DortaRio.UI
 				// A null shell, or one that is not a Form, leaves MdiParent as it was.
 				if (this._Shell != null)
 				{
-					object obj = this._Shell as Form;
-					if (obj != null)
+					Form form = this._Shell as Form;
+					if (form != null)
 					{
-						this.MdiParent = (Form)obj; 
+						this.MdiParent = form; 
 					}
 				}
 			}
@@ -198,13 +198,7 @@ namespace DortaRio.UI
 				// subscribers are not called.
 				foreach (Delegate del in this._ClientStateChanged.GetInvocationList())
 				{
-					MulticastDelegate multiDelegate = (MulticastDelegate)del;
-
-					MethodInfo method = multiDelegate.Method;
-
-					object obj = multiDelegate.Target;
-
-					method.Invoke(obj, new object[] { this, new ClientStateChangedEventArgs(this._CurrentState) });
+					del.Method.Invoke(del.Target, new object[] { this, new ClientStateChangedEventArgs(this._CurrentState) });
 
 				}
 			}
@@ -272,17 +266,17 @@ namespace DortaRio.UI
 		/// </summary>
 		protected virtual bool ValidToClose()
 		{
-			bool ss = true;
+			bool canClose = true;
 			if (this.IsDirty)
 			{
 				// Only an explicit No keeps the form open; a form without changes closes without
 				// asking.
 				DialogResult res = this.ShowQuestion("Close form and lose changes?");
 				if (res == DialogResult.No)
-					ss = false;
+					canClose = false;
 			}
 
-			return ss;
+			return canClose;
 		}
 
 		#endregion

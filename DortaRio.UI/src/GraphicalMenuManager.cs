@@ -16,7 +16,7 @@ namespace DortaRio.UI
 		}
 
 		public GraphicalMenuManager(Type resourceType)
-			: this(resourceType, (MainMenu)null)
+			: this(resourceType, null)
 		{
 		}
 
@@ -99,7 +99,7 @@ namespace DortaRio.UI
 				PlugInMenuItem plugin = sender as PlugInMenuItem;
 				if (null == plugin)
 				{
-					IconMenu.DrawItems(e, item, (Icon)null);
+					IconMenu.DrawItems(e, item, null);
 					return;
 				}
 

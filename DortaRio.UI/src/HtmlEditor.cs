@@ -432,22 +432,22 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 					// Italic, Bold and Underline toggle, so each is sent only when the current
 					// state differs from the dialog's choice; sending it unconditionally would
 					// undo a style already set.
-					object italic = doc.queryCommandValue("Italic");
-					if(fntMain.Font.Italic && italic.ToString().ToLower() == "false")
+					object state = doc.queryCommandValue("Italic");
+					if(fntMain.Font.Italic && state.ToString().ToLower() == "false")
 						doc.execCommand("Italic", false, true);
-					else if(!fntMain.Font.Italic && italic.ToString().ToLower() == "true")
+					else if(!fntMain.Font.Italic && state.ToString().ToLower() == "true")
 						doc.execCommand("Italic", false, false);
 
-					italic = doc.queryCommandValue("Bold");
-					if(fntMain.Font.Bold && italic.ToString().ToLower() == "false")
+					state = doc.queryCommandValue("Bold");
+					if(fntMain.Font.Bold && state.ToString().ToLower() == "false")
 						doc.execCommand("Bold", false, true);
-					else if(!fntMain.Font.Bold && italic.ToString().ToLower() == "true")
+					else if(!fntMain.Font.Bold && state.ToString().ToLower() == "true")
 						doc.execCommand("Bold", false, false);
 
-					italic = doc.queryCommandValue("Underline");
-					if(fntMain.Font.Underline && italic.ToString().ToLower() == "false")
+					state = doc.queryCommandValue("Underline");
+					if(fntMain.Font.Underline && state.ToString().ToLower() == "false")
 						doc.execCommand("Underline", false, true);
-					else if(!fntMain.Font.Underline && italic.ToString().ToLower() == "true")
+					else if(!fntMain.Font.Underline && state.ToString().ToLower() == "true")
 						doc.execCommand("Underline", false, false);
 
 					// The color is passed as HTML reads it, by name or as #RRGGBB.
@@ -490,8 +490,7 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 	/// </summary>
 	public void AppendText(string data)
 	{
-		string sValue = this.Source;
-		this.Source = sValue + data;
+		this.Source = this.Source + data;
 	}
 	public string Source
 	{
@@ -510,12 +509,12 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 				object filename;
 				// The markup is written to one fixed file name in the Internet cache folder and
 				// loaded from there, so every set replaces that file.
-				string myDocsPath = Environment.GetFolderPath(Environment.SpecialFolder.InternetCache);
-				if(!myDocsPath.EndsWith("\\"))
+				string cachePath = Environment.GetFolderPath(Environment.SpecialFolder.InternetCache);
+				if(!cachePath.EndsWith("\\"))
 				{
-					myDocsPath = myDocsPath + "\\";
+					cachePath = cachePath + "\\";
 				}
-				string tempFileName = myDocsPath + "DT_tempHtml.html";
+				string tempFileName = cachePath + "DT_tempHtml.html";
 
 				if(File.Exists(tempFileName))
 				{
@@ -528,7 +527,7 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 				}
 
 				filename = tempFileName;
-				object flags1= System.Reflection.Missing.Value;
+				object missing= System.Reflection.Missing.Value;
 				object flags = "OLECMDEXECOPT_DONTPROMPTUSER";
 
 				doc = (mshtml.HTMLDocumentClass)this.axMain.Document;
@@ -551,7 +550,7 @@ public sealed class HtmlEditor : System.Windows.Forms.UserControl
 				}
 				// Navigation is asynchronous: design mode is set on the new page in
 				// axMain_DocumentComplete.
-				this.axMain.Navigate2 (ref filename, ref flags, ref flags1, ref flags1, ref flags1);
+				this.axMain.Navigate2 (ref filename, ref flags, ref missing, ref missing, ref missing);
 			}
 			catch(Exception ee)
 			{

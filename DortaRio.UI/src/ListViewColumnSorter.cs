@@ -40,8 +40,8 @@ namespace DortaRio.UI
 			listviewY = (ListViewItem) y;
 			
 			// Compare the two items
-			compareResult = ObjectCompare.Compare((object)listviewX.SubItems[ColumnToSort].Text,
-				(object)listviewY.SubItems[ColumnToSort].Text);
+			compareResult = ObjectCompare.Compare(listviewX.SubItems[ColumnToSort].Text,
+				listviewY.SubItems[ColumnToSort].Text);
 
 			// With SortOrder.None every pair compares equal.
 			if (OrderOfSort == SortOrder.Ascending)
