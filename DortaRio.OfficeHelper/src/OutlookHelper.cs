@@ -284,9 +284,9 @@ namespace DortaRio.OfficeHelper
 						whereWeAreNow = "Cast as CommandBarButton";
 						Office.CommandBarButton theButton = o as Office.CommandBarButton;
 						whereWeAreNow = "Get Caption";
-						string hasSignature = theButton.Tag;
+						string buttonTag = theButton.Tag;
 						whereWeAreNow = "Compare button name";
-						if (hasSignature == buttonName)
+						if (buttonTag == buttonName)
 						{
 							whereWeAreNow = "Delete found button name";
 							theButton.Delete(Type.Missing);

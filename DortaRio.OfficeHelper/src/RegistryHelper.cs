@@ -15,16 +15,14 @@ namespace DortaRio.OfficeHelper
         public static RequestInfo CurrentUserProfileInfo(string userName, string key)
         {
             RequestInfo returnValue = new RequestInfo();
-            string profilesPath = _REG_ProfilesRoot;
             try
             {
-                RegistryKey key01 = Registry.CurrentUser;
-                key01 = key01.OpenSubKey(profilesPath);
-                if (key01 != null)
+                RegistryKey profilesKey = Registry.CurrentUser.OpenSubKey(_REG_ProfilesRoot);
+                if (profilesKey != null)
                 {
-                    foreach (String profile in key01.GetSubKeyNames())
+                    foreach (String profile in profilesKey.GetSubKeyNames())
                     {
-                        RegistryKey subKey = key01.OpenSubKey(profile);
+                        RegistryKey subKey = profilesKey.OpenSubKey(profile);
                         if (subKey != null)
                         {
                             RegistryKey userBase = subKey.OpenSubKey(_REG_SubKey);
@@ -57,7 +55,7 @@ namespace DortaRio.OfficeHelper
                             if (subKey != null) { subKey.Close(); }
                         }
                     }
-                    key01.Close();
+                    profilesKey.Close();
                 }
             }
             catch (Exception e)
